@@ -6,10 +6,10 @@ public class AboutUsPage : AbstractMenuPage
     public string checkGamesLink;
     public string feedbackLink;
     /// <summary>
-    /// Each name holds the other store's link, and OnCheckOutButton opens androidPage.
+    /// OnCheckOutButton opens androidPage.
     /// </summary>
-    public string androidPage = "http://appstore.com/examplestudio";
-    public string iosPage = "https://play.google.com/store/apps/developer?id=ExampleStudio";
+    public string androidPage = "https://play.google.com/store/apps/developer?id=ExampleStudio";
+    public string iosPage = "http://appstore.com/examplestudio";
     public string facebookPage = "fb://page/000000000000000";
     public string instagramPage = "instagram://user?username=examplestudio";
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class Ball : MonoBehaviour
+public class Ball : BaseVisualPlayer
 {
     [SerializeField]
     private GameObject ball;
@@ -17,19 +17,24 @@ public class Ball : MonoBehaviour
     /// <summary>
     /// Hides the ball sprite and plays the death particles in its place.
     /// </summary>
-    public void PlayDeathAnim()
+    public override void PlayDeathAnimation()
     {
         ball.SetActive(false);
         dieFx.gameObject.SetActive(true);
         dieFx.Play(false);
     }
-    public void ResetBall()
+    public override void ActivateVisualPlayer()
     {
         ball.SetActive(true);
         dieFx.gameObject.SetActive(false);
     }
 
-    public void ChangeSkin(Sprite _newSprite, Texture _texture, Color _ballColor)
+    public override void DeactivateVisualPlayer()
+    {
+        ball.SetActive(false);
+    }
+
+    public override void ChangeSkin(Sprite _newSprite, Texture _texture, Color _ballColor)
     {
         ballRenderer.sprite = _newSprite;
         dieFxRenderer.material.SetTexture("_MainTex", _texture);
@@ -47,7 +52,7 @@ public class Ball : MonoBehaviour
         }
     }
 
-    public void PlayRespawnAnimation()
+    public override void PlayRespawnAnimation()
     {
         // anim is optional; without it the ball just reappears with no respawn animation.
         if(anim != null)

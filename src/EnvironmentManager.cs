@@ -194,6 +194,7 @@ public class EnvironmentManager : MonoBehaviour {
         // Subscribed without a matching unsubscribe, so the event source holds this manager for
         // its lifetime.
         EventManager.Instance.onChangeSkin += OnChangeSkin;
+        EventManager.Instance.onGameStarted += OnPlay;
     }
     
     public void ResetPosition()

@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour
     private int playedGames;
     /// <summary>
     /// Setting this always also adds one to userData.TotalGamesPlayed, so PlayedGames++ counts the
-    /// game in both, and resetting it to 0 on pause also adds one.
+    /// game in both; the pause reset goes to the field and counts no game.
     /// </summary>
     public int PlayedGames
     {
@@ -492,14 +492,20 @@ public class GameManager : MonoBehaviour
 
     /// <summary>
     /// The main endless level is not reloaded here; LoadDefault is used for it instead.
+    /// Playing a mode marks PlayedModes so its progress is loaded at the next launch.
     /// </summary>
     private void OnStartGame(LevelInfo _levelInfo, bool _main)
     {
         FromGame = true;
+        if (_levelInfo.isMode)
+        {
+            userData.PlayedModes = true;
+        }
         if (!_main)
         {
             levelLoader.Clear();
             levelLoader.LoadLevel(_levelInfo.level, _levelInfo.topToBottom);
+            environment.ResetPosition();
         }
         // Per-run counters are reset on each start so values from the previous run do not carry
         // over.
@@ -754,7 +760,7 @@ public class GameManager : MonoBehaviour
             //When app goes in background it's like the player died
             //So reset the counter for this value.
             PlaysLost = 0;
-            PlayedGames = 0;
+            playedGames = 0;
             PlaysWon = 0;
         }
         else

@@ -239,6 +239,9 @@ public class LimitPlayer : BasePlayer
     {
         if(!isTimerActivated)
         {
+            // Set before starting so repeated canJump reads don't restart the countdown.
+            isTimerActivated = true;
+            dieCounter = 0;
             StopCoroutine("DieCounterCoroutine");
             StartCoroutine("DieCounterCoroutine");
         }
@@ -246,8 +249,7 @@ public class LimitPlayer : BasePlayer
 
     IEnumerator DieCounterCoroutine()
     {
-        // Counts up in frame time until automaticDeathTime is passed, then sends death. dieCounter
-        // is not reset here, so the count continues from its old value.
+        // Counts up in frame time from 0 until automaticDeathTime is passed, then sends death.
         while (dieCounter <= automaticDeathTime)
         {
             dieCounter += Time.deltaTime;

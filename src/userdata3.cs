@@ -539,12 +539,11 @@ public class UserData
 		doubleTapTimesViewed = PlayerPrefs.GetInt ("doubleTapTimesViewed");
 
 
-		// The setter writes under "UserDefaultPlayer" but this reads "CurrentPlayerType", so a
-		// name saved by the setter does not come back through this line.
-		currentPlayerType = PlayerPrefs.GetString("CurrentPlayerType");
+		// The setter writes the name under "UserDefaultPlayer", so it is read back from there.
+		currentPlayerType = PlayerPrefs.GetString("UserDefaultPlayer");
 
-		// An empty string means the player type was once stored as an int under this same key. The
-		// int is read, the key deleted, and the setter writes the enum name under
+		// An empty string means the player type was once stored as an int under "CurrentPlayerType".
+		// The int is read, the key deleted, and the setter writes the enum name under
 		// "UserDefaultPlayer".
 		if (string.IsNullOrEmpty (currentPlayerType)) {
 			int _led =  PlayerPrefs.GetInt("CurrentPlayerType");

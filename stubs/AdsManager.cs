@@ -1,0 +1,35 @@
+// Stand-in for the ad network wrapper (AdsManager): no ads, prints what would be shown; videos report watched.
+using System;
+
+public class AdsManager : UnityEngine.MonoBehaviour
+{
+    // Set by a test to make every reward video report failure.
+    public bool failVideos;
+
+    private bool bannerShown;
+
+    public bool IsInterstitialAvailable { get { return true; } }
+    public bool IsRewardVideoAvailable { get { return true; } }
+
+    public void ShowBanner()
+    {
+        if (bannerShown) return;
+        bannerShown = true;
+        Console.Out.WriteLine("[ads] banner shown");
+    }
+
+    public void HideBanner()
+    {
+        if (!bannerShown) return;
+        bannerShown = false;
+        Console.Out.WriteLine("[ads] banner hidden");
+    }
+
+    public void ShowInterstitial() { Console.Out.WriteLine("[ads] interstitial"); }
+
+    public void ShowRewardBasedVideo(Action<bool> onVideoClosed)
+    {
+        Console.Out.WriteLine(failVideos ? "[ads] reward video failed" : "[ads] reward video watched");
+        onVideoClosed?.Invoke(!failVideos);
+    }
+}
