@@ -335,19 +335,19 @@ public static class Scene
         {
             case PlayerType.LimitPlayer:
                 LimitPlayer limit = go.AddComponent<LimitPlayer>();
-                limit.pushForce = 10.5f; limit.ingameGravityScale = 1.5f; limit.degree = 1.2f;
+                limit.pushForce = 12.7f; limit.ingameGravityScale = 1.5f; limit.degree = 2f;
                 return limit;
             case PlayerType.TimePlayer:
                 TimePlayer time = go.AddComponent<TimePlayer>();
-                time.pushForce = 10.5f; time.ingameGravityScale = 1.5f; time.degree = 1.2f;
+                time.pushForce = 12.7f; time.ingameGravityScale = 1.5f; time.degree = 2f;
                 return time;
             case PlayerType.WallToWall:
                 WallToWall wallToWall = go.AddComponent<WallToWall>();
-                wallToWall.pushForce = 10.5f; wallToWall.ingameGravityScale = 1.5f; wallToWall.degree = 1.2f;
+                wallToWall.pushForce = 12.7f; wallToWall.ingameGravityScale = 1.5f; wallToWall.degree = 2f;
                 return wallToWall;
             case PlayerType.HoldPlayer:
                 HoldPlayer hold = go.AddComponent<HoldPlayer>();
-                hold.pushForce = 25f; hold.maxMupltiplier = 0.5f; hold.ingameGravityScale = 1.5f; hold.degree = 1.2f;
+                hold.pushForce = 50f; hold.maxMupltiplier = 0.254f; hold.ingameGravityScale = 1.5f; hold.degree = 2f;
                 return hold;
             case PlayerType.FlappyPlayer:
                 FlappyPlayer flappy = go.AddComponent<FlappyPlayer>();
@@ -365,9 +365,9 @@ public static class Scene
                 return boomerang;
             default:
                 DefaultPlayer player = go.AddComponent<DefaultPlayer>();
-                player.pushForce = _type == PlayerType.Default03 ? 11.5f : 10.5f;
+                player.pushForce = 12.7f;
                 player.ingameGravityScale = 1.5f;
-                player.degree = _type == PlayerType.Default02 ? 1.5f : 1.2f;
+                player.degree = 2f;
                 return player;
         }
     }

@@ -18,7 +18,7 @@ public class LevelLoader : MonoBehaviour
     [SerializeField]
     private Camera mainCamera;
     [SerializeField]
-    private float firstLayerY = 1f;
+    private float firstLayerY = 2f;
     [SerializeField]
     private float layerDistance = 4f;
     /// <summary>
@@ -32,7 +32,7 @@ public class LevelLoader : MonoBehaviour
     [SerializeField]
     private float cameraOffset = 2f;
 
-    public Vector3 startPosition = new Vector3(0, -2f, 0);
+    public Vector3 startPosition = new Vector3(1.2f, -2.55f, 0);
 
     [HideInInspector]
     public Transform target;

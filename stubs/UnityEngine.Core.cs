@@ -124,6 +124,7 @@ namespace UnityEngine
             foreach (var child in old.children) { child.parentT = r; r.children.Add(child); }
             old.children.Clear();
             components[components.IndexOf(old)] = r;
+            Engine.components.Remove(old);
             old.destroyed = true;
             tr = r;
             return r;
@@ -742,7 +743,7 @@ namespace UnityEngine
             {
                 if (!building && g.activeInHierarchy) DeactivateTree(g);
                 SendDestroy(g);
-                g.transform.parentT?.children.Remove(g.transform);
+                g.transform.parentT?.children.RemoveAll(x => ReferenceEquals(x, g.transform));
                 g.transform.parentT = null;
                 MarkDestroyed(g);
             }
@@ -754,8 +755,8 @@ namespace UnityEngine
                     Sleep(b);
                     if (b.awoken) Send(b, "OnDestroy");
                 }
+                c.go?.components.RemoveAll(x => ReferenceEquals(x, c));
                 Untrack(c);
-                c.go?.components.Remove(c);
             }
             else obj.destroyed = true;
         }
@@ -772,16 +773,16 @@ namespace UnityEngine
             foreach (var child in g.transform.children.ToArray()) MarkDestroyed(child.gameObject);
             foreach (var c in g.components) Untrack(c);
             g.destroyed = true;
-            objects.Remove(g);
+            objects.RemoveAll(x => ReferenceEquals(x, g));
         }
 
         static void Untrack(Component c)
         {
             c.destroyed = true;
-            components.Remove(c);
+            components.RemoveAll(x => ReferenceEquals(x, c));
             if (c is MonoBehaviour m)
             {
-                behaviours.Remove(m);
+                behaviours.RemoveAll(x => ReferenceEquals(x, m));
                 StopRoutines(r => r.owner == m);
                 invokes.RemoveAll(i => i.owner == m);
             }
