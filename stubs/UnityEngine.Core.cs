@@ -705,7 +705,7 @@ namespace UnityEngine
             invokes.Add(new PendingInvoke { owner = owner, name = name, method = m, due = Time.time + time, repeat = repeat });
         }
 
-        /// <summary>Due invokes run (scaled time); like Unity they still run on a disabled behaviour.</summary>
+        /// <summary>Due invokes run (scaled time); like Unity they still run on a disabled behaviour or an inactive object.</summary>
         static void RunInvokes()
         {
             foreach (var inv in invokes.Where(i => i.due <= Time.time).OrderBy(i => i.due).ToArray())
@@ -713,7 +713,7 @@ namespace UnityEngine
                 if (!invokes.Contains(inv)) continue;
                 if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
                 if (inv.repeat > 0) inv.due += inv.repeat; else invokes.Remove(inv);
-                if (inv.owner.go.activeInHierarchy) Call(inv.owner, inv.method, null);
+                Call(inv.owner, inv.method, null);
             }
         }
 
