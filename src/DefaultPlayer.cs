@@ -119,6 +119,8 @@ public class DefaultPlayer : BasePlayer
 
         inIdleState = false;
         canScore = true;
+        // Every run starts with a jump to the left.
+        modifier = 1;
 
         rb.gravityScale = ingameGravityScale;
 
