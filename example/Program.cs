@@ -90,7 +90,8 @@ public static class Host
 
     /// <summary>
     /// The click of a button wired to Type.Method on the active object of that type; Type@name
-    /// picks the object by name when several are active. Returns what the method returns.
+    /// picks the object by name, Type@N the Nth one, when several are active. Returns what the
+    /// method returns.
     /// </summary>
     public static object Click(string _target, params string[] _args)
     {
@@ -109,7 +110,9 @@ public static class Host
         {
             throw new ArgumentException("no type " + typeName);
         }
-        UnityEngine.Object target = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(o => objectName == null || o.name == objectName);
+        Component[] active = UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().ToArray();
+        int index;
+        Component target = int.TryParse(objectName, out index) ? active.ElementAtOrDefault(index - 1) : active.FirstOrDefault(o => objectName == null || o.name == objectName);
         if (target == null)
         {
             throw new ArgumentException("no active " + typeName + (objectName != null ? "@" + objectName : ""));
