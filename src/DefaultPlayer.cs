@@ -15,10 +15,10 @@ public class DefaultPlayer : BasePlayer
     public bool normalTap = true;
     public float angularMaxSpeed = 10f;
 
-    private bool inIdleState;
+    protected bool inIdleState;
 
     private Vector2 lastPosition;
-    private int modifier = 1;
+    protected int modifier = 1;
 
     public bool canScore = true;
 
@@ -101,7 +101,7 @@ public class DefaultPlayer : BasePlayer
     /// <summary>
     /// In ThreePointLimit a side wall lets the next pass score again.
     /// </summary>
-    void OnPlayerHitWall()
+    protected virtual void OnPlayerHitWall()
     {
         if (GameManager.Instance.currentLevel.currentGameplay == PlayerType.ThreePointLimit)
         {
