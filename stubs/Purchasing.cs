@@ -18,8 +18,7 @@ namespace UnityEngine.Purchasing
 
     public enum PurchaseFailureReason
     {
-        PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid,
-        UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown
+        PaymentDeclined = 5
     }
 
     public class IAPButton : MonoBehaviour
@@ -28,7 +27,6 @@ namespace UnityEngine.Purchasing
         {
             private readonly List<Action<Product>> listeners = new List<Action<Product>>();
             public void AddListener(Action<Product> call) { listeners.Add(call); }
-            public void RemoveListener(Action<Product> call) { listeners.Remove(call); }
             public void Invoke(Product product) { foreach (var l in listeners.ToArray()) l(product); }
         }
 
@@ -36,7 +34,6 @@ namespace UnityEngine.Purchasing
         {
             private readonly List<Action<Product, PurchaseFailureReason>> listeners = new List<Action<Product, PurchaseFailureReason>>();
             public void AddListener(Action<Product, PurchaseFailureReason> call) { listeners.Add(call); }
-            public void RemoveListener(Action<Product, PurchaseFailureReason> call) { listeners.Remove(call); }
             public void Invoke(Product product, PurchaseFailureReason reason) { foreach (var l in listeners.ToArray()) l(product, reason); }
         }
 

@@ -19,17 +19,12 @@ namespace SimpleJSON
 
         public double AsDouble { get { return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out double d) ? d : 0.0; } }
         public int AsInt { get { return (int)AsDouble; } }
-        public float AsFloat { get { return (float)AsDouble; } }
-        public virtual bool AsBool { get { return bool.TryParse(Value, out bool b) ? b : !string.IsNullOrEmpty(Value); } }
 
         public abstract void WriteTo(StringBuilder sb);
         public override string ToString() { var sb = new StringBuilder(); WriteTo(sb); return sb.ToString(); }
 
         public static implicit operator JSONNode(string s) { return s == null ? (JSONNode)JSONNull.Instance : new JSONString(s); }
         public static implicit operator JSONNode(int n) { return new JSONNumber(n); }
-        public static implicit operator JSONNode(float n) { return new JSONNumber(double.Parse(n.ToString("R", CultureInfo.InvariantCulture), CultureInfo.InvariantCulture)); }
-        public static implicit operator JSONNode(double n) { return new JSONNumber(n); }
-        public static implicit operator JSONNode(bool b) { return new JSONBool(b); }
         public static implicit operator string(JSONNode d) { return d == null || d is JSONNull ? null : d.Value; }
 
         // Returns null for empty or invalid text.
@@ -150,7 +145,6 @@ namespace SimpleJSON
         private readonly bool data;
         public JSONBool(bool b) { data = b; }
         public override string Value { get { return data ? "true" : "false"; } }
-        public override bool AsBool { get { return data; } }
         public override void WriteTo(StringBuilder sb) { sb.Append(Value); }
     }
 
@@ -158,7 +152,6 @@ namespace SimpleJSON
     {
         public static readonly JSONNull Instance = new JSONNull();
         public override string Value { get { return "null"; } }
-        public override bool AsBool { get { return false; } }
         public override void WriteTo(StringBuilder sb) { sb.Append("null"); }
     }
 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         [NonSerialized] string objectName = "";
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => instanceId;
 
         static bool Dead(Object o) => (object)o == null || o.destroyed;
         public static bool operator ==(Object a, Object b)
@@ -26,7 +25,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !Dead(o);
         public override bool Equals(object o) => o is Object u ? this == u : o == null && destroyed;
         public override int GetHashCode() => instanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -36,29 +34,13 @@ namespace UnityEngine
         internal virtual void AfterCopy() { }
 
         /// <summary>Destroyed at the end of the frame (OnDisable, OnDestroy, then gone).</summary>
-        public static void Destroy(Object obj) => Engine.QueueDestroy(obj, 0f);
-        public static void Destroy(Object obj, float t) => Engine.QueueDestroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-        public static void DontDestroyOnLoad(Object obj) { }
+        public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            T c = (T)Engine.Clone(original, parent, false, true);
-            Transform t = c is GameObject g ? g.transform : (c as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            Engine.ActivateClone(t?.gameObject);
-            return c;
-        }
-        public static Object Instantiate(Object original) => Engine.Clone(original, null, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null);
+        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.Clone(original, parent);
 
-        /// <summary>First object of the type on an active GameObject, or null.</summary>
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
+        /// <summary>The objects of the type on active GameObjects.</summary>
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        public static Object FindObjectOfType(Type type) => Engine.Find(type).FirstOrDefault();
         public static Object[] FindObjectsOfType(Type type) => Engine.Find(type).ToArray();
     }
 
@@ -68,7 +50,6 @@ namespace UnityEngine
         [NonSerialized] internal bool activeFlag = true;
         [NonSerialized] Transform tr;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -86,12 +67,9 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
         public bool activeSelf => activeFlag;
         public bool activeInHierarchy => !destroyed && activeFlag && (tr.parentT == null || tr.parentT.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         /// <summary>OnEnable (and Awake the first time) down the hierarchy when it becomes active; OnDisable when it stops.</summary>
         public void SetActive(bool value)
@@ -135,12 +113,6 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && c is T t) return t;
             return default;
         }
-        public Component GetComponent(Type type)
-        {
-            foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
-            return null;
-        }
-        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
@@ -154,15 +126,6 @@ namespace UnityEngine
             foreach (var c in g.components) if (!c.destroyed && c is T t) list.Add(t);
             foreach (var child in g.tr.children) Collect(child.gameObject, inactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (var t = tr; t != null; t = t.parentT)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
-        }
     }
 
     public class Component : Object
@@ -173,14 +136,10 @@ namespace UnityEngine
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
         public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
 
         /// <summary>Fix-up after Instantiate copied the fields (engine components with inner state).</summary>
         internal virtual void AfterClone(Component original) { }
@@ -200,18 +159,17 @@ namespace UnityEngine
         public bool isActiveAndEnabled => enabledFlag && go != null && go.activeInHierarchy;
     }
 
-    public enum Space { World, Self }
+    public enum Space { Self = 1 }
 
-    /// <summary>Position, rotation and scale with a parent; world position is parent position plus local position.</summary>
+    /// <summary>Position and rotation with a parent; world position is parent position plus local position.</summary>
     public class Transform : Component, IEnumerable
     {
         [NonSerialized] internal Transform parentT;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         [NonSerialized] Vector3 localPos;
         [NonSerialized] Quaternion localRot = Quaternion.identity;
-        [NonSerialized] Vector3 localScl = Vector3.one;
 
-        internal void CopyLocal(Transform o) { localPos = o.localPos; localRot = o.localRot; localScl = o.localScl; }
+        internal void CopyLocal(Transform o) { localPos = o.localPos; localRot = o.localRot; }
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
         public Vector3 position
@@ -226,16 +184,9 @@ namespace UnityEngine
             set => localRot = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
-        public Vector3 localScale { get => localScl; set => localScl = value; }
-        public Vector3 lossyScale => parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl);
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public Transform root => parentT == null ? this : parentT.root;
-        public void SetParent(Transform p) => SetParent(p, true);
         /// <summary>With worldPositionStays the world pose is kept, else the local values are.</summary>
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -252,36 +203,10 @@ namespace UnityEngine
 
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-        public void SetSiblingIndex(int i)
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(Mathf.Clamp(i, 0, parentT.children.Count), this);
-        }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
-        /// <summary>Child by name; a path "a/b" goes down several levels.</summary>
-        public Transform Find(string path)
-        {
-            Transform cur = this;
-            foreach (string part in path.Split('/'))
-            {
-                cur = cur.children.FirstOrDefault(c => c.name == part);
-                if (cur == null) return null;
-            }
-            return cur;
-        }
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            if (relativeTo == Space.Self) localRot = localRot * Quaternion.Euler(eulers);
-            else rotation = Quaternion.Euler(eulers) * rotation;
-        }
+        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self) => localRot = localRot * Quaternion.Euler(eulers);
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 t, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * t : t;
     }
 
     /// <summary>UI transform: a plain rect; anchoredPosition is the local x/y.</summary>
@@ -290,7 +215,6 @@ namespace UnityEngine
         [NonSerialized] internal Rect rectValue = new Rect(-50, -50, 100, 100);
         public Rect rect { get => rectValue; set => rectValue = value; }
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        public Vector2 sizeDelta { get => rectValue.size; set => rectValue = new Rect(-value.x / 2, -value.y / 2, value.x, value.y); }
     }
 
     public class MonoBehaviour : Behaviour
@@ -308,63 +232,25 @@ namespace UnityEngine
             return Engine.StartRoutine(this, e, methodName);
         }
         public void StopCoroutine(string methodName) => Engine.StopRoutines(r => r.owner == this && r.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopRoutines(r => r.owner == this && r.root == routine);
-        public void StopCoroutine(Coroutine routine) => Engine.StopRoutines(r => r == routine);
         public void StopAllCoroutines() => Engine.StopRoutines(r => r.owner == this);
 
         /// <summary>Calls the named method (any visibility) after t seconds of scaled time.</summary>
-        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.name == methodName);
-        public bool IsInvoking() => Engine.invokes.Any(i => i.owner == this);
-        public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.name == methodName);
-
-        public static void print(object message) => Debug.Log(message);
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time);
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
     /// <summary>Resumes once scaled time has advanced by the given seconds.</summary>
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
-    /// <summary>Yield instruction that waits while keepWaiting is true (polled once a frame).</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float until;
-        public WaitForSecondsRealtime(float seconds) { until = Time.unscaledTime + seconds; }
-        public override bool keepWaiting => Time.unscaledTime < until;
-    }
 
     /// <summary>A running coroutine; yield it from another coroutine to wait for its end.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal string methodName;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal int waitKind; // 0 next frame, 1 seconds, 2 end of frame, 3 another coroutine
@@ -379,18 +265,12 @@ namespace UnityEngine
         static float scale = 1f;
         public static float time { get; internal set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time;
-        public static float fixedTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
-        public static int frameCount => Engine.frame;
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
+            time = deltaTime = 0f;
             fixedDeltaTime = 0.02f;
             scale = 1f;
         }
@@ -399,17 +279,9 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute { public readonly string header; public HeaderAttribute(string header) { this.header = header; } }
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute(float height = 8f) { this.height = height; } }
+    public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute { public readonly string tooltip; public TooltipAttribute(string tooltip) { this.tooltip = tooltip; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute { public readonly float min, max; public RangeAttribute(float min, float max) { this.min = min; this.max = max; } }
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute { public RequireComponent(Type type) { } }
+    public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     /// <summary>What the host (example/ and tests) drives the engine with.</summary>
     public static class EngineHost
@@ -425,10 +297,6 @@ namespace UnityEngine
         public static void Quit() { Engine.Broadcast("OnApplicationQuit"); PlayerPrefs.Save(); }
         /// <summary>Drops the whole scene (no messages) and resets Time, Input, Random, PlayerPrefs' cache and Social.</summary>
         public static void Reset() => Engine.Reset();
-        public static int FrameCount => Engine.frame;
-        /// <summary>Exceptions caught from messages, coroutines and invokes.</summary>
-        public static int ExceptionCount { get; internal set; }
-        public static Exception LastException { get; internal set; }
     }
 
     /// <summary>The engine's machinery: scene lists, messages, coroutines, invokes, destroys, cloning.</summary>
@@ -441,12 +309,12 @@ namespace UnityEngine
         internal static readonly List<Component> components = new List<Component>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
         internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
-        static readonly List<(Object obj, float at)> destroyQueue = new List<(Object, float)>();
+        static readonly List<Object> destroyQueue = new List<Object>();
         static readonly Dictionary<(Type, string, int, Type), MethodInfo> methodCache = new Dictionary<(Type, string, int, Type), MethodInfo>();
         static float fixedAccumulator;
         static long yieldCounter;
 
-        internal sealed class PendingInvoke { public MonoBehaviour owner; public string name; public MethodInfo method; public float due, repeat; }
+        internal sealed class PendingInvoke { public MonoBehaviour owner; public MethodInfo method; public float due; }
 
         internal static void Attach(GameObject g, Component c)
         {
@@ -496,8 +364,6 @@ namespace UnityEngine
 
         internal static void Report(Exception ex)
         {
-            EngineHost.ExceptionCount++;
-            EngineHost.LastException = ex;
             var lines = (ex.StackTrace ?? "").Split('\n').Select(s => s.Trim()).Where(s => s.Length > 0).ToList();
             string line = lines.FirstOrDefault(s => !s.StartsWith("at System.")) ?? lines.FirstOrDefault() ?? "";
             if (Environment.GetEnvironmentVariable("ENGINE_TRACE") == "1") line = string.Join("\n  ", lines);
@@ -587,8 +453,6 @@ namespace UnityEngine
         {
             if (building) EndScene();
             frame++;
-            Time.unscaledDeltaTime = dt;
-            Time.unscaledTime += dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
 
@@ -606,7 +470,6 @@ namespace UnityEngine
             {
                 float step = Time.fixedDeltaTime;
                 fixedAccumulator -= step;
-                Time.fixedTime += step;
                 Time.deltaTime = step;
                 CallStarted("FixedUpdate");
                 Physics2D.Step(step);
@@ -642,7 +505,7 @@ namespace UnityEngine
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e, string methodName)
         {
             if (e == null || !CanStartRoutine(owner)) return null;
-            var co = new Coroutine { owner = owner, methodName = methodName, root = e };
+            var co = new Coroutine { owner = owner, methodName = methodName };
             co.stack.Push(e);
             routines.Add(co);
             Step(co);
@@ -698,11 +561,11 @@ namespace UnityEngine
 
         // ---- invokes ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string name, float time, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string name, float time)
         {
             MethodInfo m = FindMethod(owner.GetType(), name, 0);
             if (m == null) { Debug.LogError("Trying to Invoke method: " + owner.GetType().Name + "." + name + " couldn't be called."); return; }
-            invokes.Add(new PendingInvoke { owner = owner, name = name, method = m, due = Time.time + time, repeat = repeat });
+            invokes.Add(new PendingInvoke { owner = owner, method = m, due = Time.time + time });
         }
 
         /// <summary>Due invokes run (scaled time); like Unity they still run on a disabled behaviour or an inactive object.</summary>
@@ -712,27 +575,27 @@ namespace UnityEngine
             {
                 if (!invokes.Contains(inv)) continue;
                 if (inv.owner.destroyed) { invokes.Remove(inv); continue; }
-                if (inv.repeat > 0) inv.due += inv.repeat; else invokes.Remove(inv);
+                invokes.Remove(inv);
                 Call(inv.owner, inv.method, null);
             }
         }
 
         // ---- destroy ----
 
-        internal static void QueueDestroy(Object obj, float delay)
+        internal static void QueueDestroy(Object obj)
         {
             if ((object)obj == null || obj.destroyed) return;
-            destroyQueue.Add((obj, Time.time + delay));
+            destroyQueue.Add(obj);
         }
 
         static void ProcessDestroys()
         {
             for (int pass = 0; pass < 10; pass++)
             {
-                var due = destroyQueue.Where(d => d.at <= Time.time).ToList();
+                var due = destroyQueue.ToList();
                 if (due.Count == 0) return;
-                destroyQueue.RemoveAll(d => d.at <= Time.time);
-                foreach (var d in due) DestroyNow(d.obj);
+                destroyQueue.Clear();
+                foreach (var d in due) DestroyNow(d);
             }
         }
 
@@ -799,7 +662,7 @@ namespace UnityEngine
         // ---- instantiate ----
 
         /// <summary>Clones a GameObject hierarchy (or the one a component sits on); fields copied, references inside remapped.</summary>
-        internal static Object Clone(Object original, Transform parent, bool worldStays, bool deferWake = false)
+        internal static Object Clone(Object original, Transform parent)
         {
             if ((object)original == null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -819,25 +682,24 @@ namespace UnityEngine
             {
                 root.transform.parentT = parent;
                 parent.children.Add(root.transform);
-                if (worldStays) { root.transform.position = src.transform.position; root.transform.rotation = src.transform.rotation; }
             }
             else
             {
                 root.transform.localPosition = src.transform.position;
                 root.transform.localRotation = src.transform.rotation;
             }
-            if (!deferWake) ActivateClone(root);
+            ActivateClone(root);
             return original is GameObject ? root : (Object)map[original];
         }
 
-        internal static void ActivateClone(GameObject root)
+        static void ActivateClone(GameObject root)
         {
             if (root != null && !building && root.activeInHierarchy) ActivateTree(root);
         }
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {
-            var g = new GameObject(src.name, src.transform is RectTransform) { tag = src.tag, layer = src.layer };
+            var g = new GameObject(src.name, src.transform is RectTransform) { tag = src.tag };
             g.activeFlag = src.activeFlag;
             map[src] = g;
             map[src.transform] = g.transform;
@@ -912,8 +774,6 @@ namespace UnityEngine
             PlayerPrefs.DropCache();
             Social.Reset();
             Debug.unityLogger.logEnabled = true;
-            EngineHost.ExceptionCount = 0;
-            EngineHost.LastException = null;
         }
     }
 }

@@ -14,17 +14,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
-    }
-
-    public static class Screen
-    {
-        public static int width { get; set; } = 1080;
-        public static int height { get; set; } = 1920;
     }
 
     /// <summary>Touches are fed by the host: SetTouch holds one touch with that phase until changed.</summary>
@@ -35,21 +25,17 @@ namespace UnityEngine
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount => touching ? 1 : 0;
-        public static Touch[] touches => touching ? new[] { touch } : new Touch[0];
         public static Touch GetTouch(int index)
         {
             if (!touching || index != 0) throw new ArgumentException("Index out of bounds.");
             return touch;
         }
-        public static Vector3 mousePosition => Vector3.zero;
         public static bool GetMouseButtonDown(int button) => false;
         public static bool GetMouseButtonUp(int button) => false;
-        public static bool GetMouseButton(int button) => false;
 
-        public static void SetTouch(TouchPhase phase) => SetTouch(phase, new Vector2(Screen.width / 2f, Screen.height / 2f));
-        public static void SetTouch(TouchPhase phase, Vector2 position)
+        public static void SetTouch(TouchPhase phase)
         {
-            touch = new Touch { fingerId = 0, phase = phase, position = position, tapCount = 1, deltaPosition = touching ? position - touch.position : Vector2.zero };
+            touch = new Touch { phase = phase };
             touching = true;
         }
         public static void ClearTouch() => touching = false;
@@ -87,14 +73,11 @@ namespace UnityEngine
         internal static void DropCache() => prefs = null;
 
         public static void SetInt(string key, int value) => Prefs[key] = value;
-        public static void SetFloat(string key, float value) => Prefs[key] = value;
         public static void SetString(string key, string value) => Prefs[key] = value ?? "";
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
         public static void DeleteKey(string key) => Prefs.Remove(key);
-        public static void DeleteAll() => Prefs.Clear();
 
         /// <summary>Writes the file; ints stay integers, floats always carry a decimal point.</summary>
         public static void Save()
@@ -128,31 +111,19 @@ namespace UnityEngine
         public bool logEnabled { get; set; } = true;
     }
 
-    /// <summary>Log and LogWarning go to stderr while unityLogger.logEnabled; errors always do.</summary>
+    /// <summary>Log goes to stderr while unityLogger.logEnabled; errors always do.</summary>
     public static class Debug
     {
         public static Logger unityLogger { get; } = new Logger();
         public static void Log(object message) { if (unityLogger.logEnabled) Console.Error.WriteLine(message); }
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) { if (unityLogger.logEnabled) Console.Error.WriteLine("[warning] " + message); }
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.Error.WriteLine("[error] " + message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception e) => Engine.Report(e);
     }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
-        public static bool isPlaying => true;
-        public static bool isMobilePlatform => true;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static string version => "1.0";
-        public static string persistentDataPath => Directory.GetCurrentDirectory();
         /// <summary>Not reachable when OFFLINE=1.</summary>
         public static NetworkReachability internetReachability =>
             Environment.GetEnvironmentVariable("OFFLINE") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
@@ -172,10 +143,8 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly string content;
-        public TextAsset() : this("") { }
         public TextAsset(string text) { content = text ?? ""; }
         public string text => content;
-        public byte[] bytes => Encoding.UTF8.GetBytes(content);
         public override string ToString() => content;
     }
 
@@ -202,7 +171,6 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type type)
         {
             if (!type.IsAssignableFrom(typeof(TextAsset))) return null;
@@ -211,7 +179,6 @@ namespace UnityEngine
         }
         /// <summary>No art exists here: always empty.</summary>
         public static Object[] LoadAll(string path, Type type) => new Object[0];
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
     }
 
     /// <summary>Sign-in and leaderboards: sign-in succeeds unless OFFLINE=1; the best score per board is kept.</summary>
@@ -220,15 +187,11 @@ namespace UnityEngine
         sealed class LocalUser : ILocalUser
         {
             public bool authenticated { get; set; }
-            public string userName => authenticated ? "Player" : "";
-            public string id => authenticated ? "local" : "";
-            public bool underage => false;
             public void Authenticate(Action<bool> callback)
             {
                 authenticated = Environment.GetEnvironmentVariable("OFFLINE") != "1";
                 callback?.Invoke(authenticated);
             }
-            public void Authenticate(Action<bool, string> callback) => Authenticate(ok => callback?.Invoke(ok, ok ? "" : "offline"));
         }
 
         static LocalUser user = new LocalUser();
@@ -253,24 +216,16 @@ namespace UnityEngine
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IUserProfile
-    {
-        string userName { get; }
-        string id { get; }
-    }
-
-    public interface ILocalUser : IUserProfile
+    public interface ILocalUser
     {
         bool authenticated { get; }
-        bool underage { get; }
         void Authenticate(Action<bool> callback);
-        void Authenticate(Action<bool, string> callback);
     }
 }
 
 namespace UnityEngine.Analytics
 {
-    public enum AnalyticsResult { Ok, NotInitialized, AnalyticsDisabled, TooManyItems, SizeLimitReached, TooManyRequests, InvalidData, UnsupportedPlatform }
+    public enum AnalyticsResult { Ok }
 
     public static class Analytics
     {
