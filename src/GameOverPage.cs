@@ -121,10 +121,4 @@ public class GameOverPage : AbstractMenuPage
         GameManager.Instance.audioManager.PlayButtonSound();
         UIManager.Instance.ChangePage(MenuPages.MAIN_MENU);
     }
-
-    public void OnStoreButton()
-    {
-        GameManager.Instance.audioManager.PlayButtonSound();
-        UIManager.Instance.ChangePage(MenuPages.CHARACHTERS);
-    }
 }

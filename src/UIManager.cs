@@ -9,7 +9,6 @@ public class UIManager : MonoBehaviour
 {
     public enum Pages
     {
-        MainMenu = 0,
         Game = 1,
         LevelSelector = 2,
         GameMode = 3,

@@ -1,5 +1,6 @@
 // Stand-in for the ad network wrapper (AdsManager): no ads, prints what would be shown; videos report watched.
 using System;
+using System.Collections;
 
 public class AdsManager : UnityEngine.MonoBehaviour
 {
@@ -27,8 +28,15 @@ public class AdsManager : UnityEngine.MonoBehaviour
 
     public void ShowInterstitial() { Console.Out.WriteLine("[ads] interstitial"); }
 
+    // The video plays over the next frame; the callback comes when it closes.
     public void ShowRewardBasedVideo(Action<bool> onVideoClosed)
     {
+        StartCoroutine(PlayVideo(onVideoClosed));
+    }
+
+    private IEnumerator PlayVideo(Action<bool> onVideoClosed)
+    {
+        yield return null;
         Console.Out.WriteLine(failVideos ? "[ads] reward video failed" : "[ads] reward video watched");
         onVideoClosed?.Invoke(!failVideos);
     }

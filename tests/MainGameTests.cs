@@ -38,6 +38,14 @@ public class MainGameTests : GameTest
         Assert.Equal(3, Save.MaxScore);
         Assert.Equal(3, Save.TotalCoins);
         Assert.Equal(1, Save.TotalGamesPlayed);
+
+        // A lower score keeps the best.
+        Host.Wait(5);
+        Click("MainPage.OnStartGame");
+        WaitForDeath();
+        Host.Wait(1.1f);
+        Assert.Equal(3, Game.BestScore);
+        Assert.Equal(3, Save.MaxScore);
     }
 
     [Fact]
