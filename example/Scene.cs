@@ -424,7 +424,8 @@ public static class Scene
         Set(main, "storeBtnAnim", Anim("StoreButton", c, "Highlight"));
         Set(main, "shareButton", Go("ShareButton", c));
         Set(main, "bestScoreUI", Txt("BestScore", c));
-        Set(main, "activateDebug", true);
+        // The developer's debug panel is off, as in a release build, unless DEBUG_PANEL=1.
+        Set(main, "activateDebug", Environment.GetEnvironmentVariable("DEBUG_PANEL") == "1");
         Set(main, "debugButton", Go("DebugButton", c));
         GameObject debugPanel = Go("DebugPanel", c, false);
         Set(main, "debugPanel", debugPanel);

@@ -192,6 +192,11 @@ public class MenuTests : GameTest
     public void TheDebugPanelTintsTheBackgroundAndUnlocksEverything()
     {
         LaunchToMainMenu();
+        Assert.False(Field<GameObject>(Find<MainPage>(), "debugButton").activeSelf);
+        System.Environment.SetEnvironmentVariable("DEBUG_PANEL", "1");
+        LaunchToMainMenu();
+        System.Environment.SetEnvironmentVariable("DEBUG_PANEL", null);
+        Assert.True(Field<GameObject>(Find<MainPage>(), "debugButton").activeSelf);
         Click("MainPage.OnDebugButton");
         Assert.True(Field<GameObject>(Find<MainPage>(), "debugPanel").activeSelf);
         Click("InputField@R.set_text", "255");
