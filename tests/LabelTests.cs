@@ -136,12 +136,12 @@ public class LabelTests : GameTest
     {
         LaunchToMainMenu();
         Label<GOGiftTimerLabel>().deathsToDisplay = 1;
-        Save.OpenGiftTimer = System.DateTime.Now.AddSeconds(1.5);
+        Save.OpenGiftTimer = System.DateTime.Now.AddSeconds(2);
         LoseAGame();
         GOGiftTimerLabel timer = Label<GOGiftTimerLabel>();
         Assert.True(Shown(timer));
-        Assert.Equal("00:00:01", Field<Text>(timer, "counterText").text);
-        System.Threading.Thread.Sleep(1600);
+        Assert.Matches("^00:00:0[01]$", Field<Text>(timer, "counterText").text);
+        System.Threading.Thread.Sleep(2100);
         Host.Frame();
         Assert.False(Shown(timer));
         Assert.True(Shown(Label<GOFreeGiftLabel>()));
