@@ -358,6 +358,7 @@ public static class Scene
                 Set(spin, "moveSpeed", 2f);
                 Set(spin, "holdSpinSpeed", 90f);
                 Set(spin, "releaseSpinSpeed", 180f);
+                go.GetComponent<Rigidbody2D>().gravityScale = 0;
                 return spin;
             case PlayerType.Boomerang:
                 Boomerang boomerang = go.AddComponent<Boomerang>();

@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Lays a level out from Resources/Levels/&lt;name&gt;: one layer a line, each line the x of that
-/// layer's basket, layers stacked upward. The camera follows the target up; falling below the view
+/// layer's basket and, if given, its angle (180 turns it over for a player that climbs through
+/// it), layers stacked upward. The camera follows the target up; falling below the view
 /// is death, and passing the last basket of a level that is not endless finishes it. Endless levels
 /// repeat their lines for as long as the target climbs.
 /// </summary>
@@ -73,8 +74,10 @@ public class LevelLoader : MonoBehaviour
     {
         LayerPrefab _layer = Instantiate(layerPrefab, layersContainer);
         _layer.index = layers.Count;
-        float _x = float.Parse(lines[nextLine % lines.Length].Trim(), CultureInfo.InvariantCulture);
+        string[] _values = lines[nextLine % lines.Length].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        float _x = float.Parse(_values[0], CultureInfo.InvariantCulture);
         _layer.transform.position = new Vector3(_x, firstLayerY + layerDistance * layers.Count, 0);
+        _layer.transform.rotation = Quaternion.Euler(0, 0, _values.Length > 1 ? float.Parse(_values[1], CultureInfo.InvariantCulture) : 0);
         _layer.gameObject.SetActive(true);
         layers.Add(_layer);
         nextLine++;

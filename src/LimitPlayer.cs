@@ -130,6 +130,10 @@ public class LimitPlayer : BasePlayer
         PlayerManager.isPlayerDead = true;
         //Turn the player visual into an animation ready state
         visual.PlayDeathAnimation();
+
+        // Death from any source cancels the pending automatic death, as in TimePlayer.
+        isTimerActivated = false;
+        StopCoroutine("DieCounterCoroutine");
     }
 
     void OnFinishLevel()
@@ -166,6 +170,7 @@ public class LimitPlayer : BasePlayer
         visual.ActivateVisualPlayer();
 
         // Cancels a die countdown left from the last round.
+        isTimerActivated = false;
         StopCoroutine("DieCounterCoroutine");
     }
 

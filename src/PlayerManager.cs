@@ -75,6 +75,8 @@ public class PlayerManager : MonoBehaviour
     private void OnStartGame(LevelInfo _levelInfo, bool _main)
     {
         SelectPlayer(_levelInfo.currentGameplay);
+        // A game start gives a live player, also to a type whose ActivatePlayer leaves the flag.
+        isPlayerDead = false;
         currentPlayer.ActivatePlayer();
     }
 

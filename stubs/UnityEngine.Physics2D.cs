@@ -77,7 +77,9 @@ namespace UnityEngine
         const float velocityThreshold = 1f;
 
         const float MaxMove = 0.05f, Skin = 0.01f;
-        sealed class Contact { public Collider2D a, b; public bool trigger; }
+        /// <summary>A contact lasts past the step that made it, as in Box2D, where the bounce comes in the next step.</summary>
+        sealed class Contact { public Collider2D a, b; public bool trigger; public int step = steps; }
+        static int steps;
         static readonly Dictionary<(int, int), Contact> contacts = new Dictionary<(int, int), Contact>();
         static List<Collider2D> colliders = new List<Collider2D>();
         static Dictionary<Collider2D, Rigidbody2D> bodyOf = new Dictionary<Collider2D, Rigidbody2D>();
@@ -93,6 +95,7 @@ namespace UnityEngine
         /// <summary>One fixed step: integrate, move in small sub-steps, push out of solids, report contacts.</summary>
         internal static void Step(float dt)
         {
+            steps++;
             colliders = Engine.components.OfType<Collider2D>().Where(c => !c.destroyed).ToList();
             bodyOf = colliders.ToDictionary(c => c, c => c.attachedRigidbody);
             EndStale();
@@ -190,7 +193,7 @@ namespace UnityEngine
                         if (trigger) { Send(a, "OnTriggerEnter2D", b); Send(b, "OnTriggerEnter2D", a); }
                         else Collide(a, b);
                     }
-                    else if (!touching && had)
+                    else if (!touching && had && contact.step != steps)
                     {
                         contacts.Remove(key);
                         End(contact, true, true);

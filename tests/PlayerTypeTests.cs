@@ -42,15 +42,18 @@ public class PlayerTypeTests : GameTest
         player = StartMode(PlayerType.FlappyPlayer);
         Assert.Equal(new Vector2(1.5f, 7f), player.rb.velocity, new VectorComparer());
 
-        // Extreme levels 2 and 3 are played with SpinAround and Boomerang.
+        // Extreme levels 2 and 3 are won with SpinAround and Boomerang, after extreme 1 in the same
+        // session: each game start gives a live player.
         LaunchToMainMenu();
-        Save.UnlockedExtremeLevel = 3;
-        Relaunch();
-        Host.Wait(5);
         Click("MainPage.OnLevelSelectorPage");
+        Click("LevelSelectorExtreme@extreme1.OnPlay");
+        Assert.Equal(3, PlayPasses(3));
+        Host.Frame();
+        Click("WinPage.OnRefreshButton");
         Click("LevelSelectorExtreme@extreme2.OnPlay");
         player = Game.playerManager.currentPlayer;
         Assert.IsType<SpinAround>(player);
+        Assert.False(PlayerManager.isPlayerDead);
         float rotation = player.rb.rotation;
         Host.Wait(0.2f);
         Assert.True(player.rb.rotation > rotation);
@@ -58,16 +61,30 @@ public class PlayerTypeTests : GameTest
         Host.Wait(0.2f);
         Input.ClearTouch();
         Assert.True(player.rb.rotation < rotation + 0.5f);
+        // It climbs by itself through the turned-over baskets.
+        for (int frame = 0; frame < 600 && Page == 1; frame++)
+        {
+            Host.Frame();
+        }
+        Assert.Equal(5, Page);
 
-        Host.Wait(3);
-        Click("GameOverPage.OnHomeButton");
-        Click("MainPage.OnLevelSelectorPage");
+        Click("WinPage.OnRefreshButton");
         Click("LevelSelectorExtreme@extreme3.OnPlay");
         Boomerang boomerang = Assert.IsType<Boomerang>(Game.playerManager.currentPlayer);
         Assert.False(boomerang.isSpinning);
         Assert.True(boomerang.rb.velocity.y > 0);
         Host.Tap();
         Assert.True(boomerang.isSpinning);
+        // A tap whenever it falls well below the next basket lifts it over it to drop through.
+        for (int frame = 0; frame < 1200 && Page == 1; frame++)
+        {
+            Host.Frame();
+            if (boomerang.rb.velocity.y < 0 && boomerang.transform.position.y < Game.levelLoader.GetNextLayerByThePlayer().transform.position.y - 0.5f)
+            {
+                Host.Tap();
+            }
+        }
+        Assert.Equal(5, Page);
     }
 
     [Fact]
@@ -84,7 +101,12 @@ public class PlayerTypeTests : GameTest
         Assert.True(Showing("reversePass"));
         Assert.Equal(2, Game.LevelCollectCoins);
 
-        EventManager.Instance.SendOnPlayerHitWall();
+        // Sent toward the side wall, the ball scores again once it leaves the wall.
+        player.rb.velocity = new Vector2(20, 0);
+        for (int frame = 0; frame < 60 && !player.canScore; frame++)
+        {
+            Host.Frame();
+        }
         Assert.True(player.canScore);
     }
 
@@ -92,6 +114,8 @@ public class PlayerTypeTests : GameTest
     public void LimitPlayerSpendsTriesAndDiesAfterRunningOutInEveryRound()
     {
         LimitPlayer player = (LimitPlayer)StartMode(PlayerType.LimitPlayer);
+        int deaths = 0;
+        EventManager.Instance.onPlayerDeath += () => deaths++;
         Text tries = Field<Text>(InGame, "currentTimeScore");
         Assert.Equal("5", tries.text);
         Host.Tap();
@@ -115,6 +139,8 @@ public class PlayerTypeTests : GameTest
             Assert.False(PlayerManager.isPlayerDead);
             WaitForDeath();
             Host.Wait(6);
+            // The countdown of the round ends with its death: no second death, game over once.
+            Assert.Equal(round + 1, deaths);
             Click("GameOverPage.OnRestartButton");
             Assert.Equal(Color.white, tries.color);
             Host.Tap();
@@ -170,9 +196,16 @@ public class PlayerTypeTests : GameTest
             Host.Frame();
         }
         Assert.Equal(180, Mathf.Abs(arrow.eulerAngles.z - angle), 1);
-        // The side is taken from the ball's movement at the hit; the next jump goes that way.
-        player.OnTap();
-        Assert.Equal(player.degree * player.modifier, player.rb.velocity.x);
+        // Every wall hit turns the next jump away from that wall. No baskets are in the way.
+        Game.levelLoader.Clear();
+        System.Collections.Generic.List<int> turns = new System.Collections.Generic.List<int>();
+        EventManager.Instance.onPlayerHitWall += () => turns.Add(player.modifier * System.Math.Sign(player.transform.position.x));
+        for (int tap = 0; tap < 30 && turns.Count < 4; tap++)
+        {
+            Host.Tap();
+            Host.Wait(0.5f);
+        }
+        Assert.Equal(new[] { -1, -1, -1, -1 }, turns);
     }
 
     [Fact]
