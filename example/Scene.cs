@@ -635,13 +635,16 @@ public static class Scene
         gift.scoreAnim = c.gameObject.AddComponent<ScoreAnimation>();
         Set(gift.scoreAnim, "uiText", giftCoins);
         Set(gift, "closedGift", Go("ClosedGift", c));
-        Set(gift, "openedGift", Go("OpenedGift", c, false));
+        GameObject openedGift = Go("OpenedGift", c, false);
+        Set(gift, "openedGift", openedGift);
         GODoubleGiftLabel doubleGift = Label<GODoubleGiftLabel>("DoubleGift", c, 1);
         Set(doubleGift, "giftPage", gift);
         GOUntilNextLabel giftUntilNext = Label<GOUntilNextLabel>("UntilNext", c, 9);
         Set(giftUntilNext, "uiScore", Txt("UntilNext", giftUntilNext.transform));
         Set(doubleGift, "untilNext", giftUntilNext);
-        GOEarnedLabel giftEarned = Label<GOEarnedLabel>("Earned", c, 9);
+        // The earned label is part of the opened gift: it shows what the double gift gave.
+        GOEarnedLabel giftEarned = Label<GOEarnedLabel>("Earned", openedGift.transform, 9);
+        giftEarned.gameObject.SetActive(true);
         Set(giftEarned, "uiScore", Txt("Earned", giftEarned.transform));
         Set(doubleGift, "earnedLabel", giftEarned);
         Set(doubleGift, "btnRef", Btn("Button", doubleGift.transform));
@@ -684,11 +687,13 @@ public static class Scene
     static void LevelButtonParts(LevelSelectorBase _button)
     {
         Transform t = _button.transform;
-        Set(_button, "uiLockedGO", Go("Locked", t));
+        GameObject locked = Go("Locked", t);
+        Set(_button, "uiLockedGO", locked);
         Set(_button, "uiUnlockedGO", Go("Unlocked", t, false));
         Set(_button, "uiLevelDoneGO", Go("Done", t, false));
-        Set(_button, "uiLockImage", Go("Lock", t));
-        Set(_button, "uiUnlockableImage", Go("Unlockable", t, false));
+        // The lock marks are part of the locked visual.
+        Set(_button, "uiLockImage", Go("Lock", locked.transform));
+        Set(_button, "uiUnlockableImage", Go("Unlockable", locked.transform, false));
         _button.gameObject.AddComponent<Animation>().AddClip(new AnimationClip { name = "UnlockedLevelAnimation", length = 0.5f }, "UnlockedLevelAnimation");
     }
 

@@ -116,6 +116,11 @@ public class DefaultPlayer : BasePlayer
         {
             rb.constraints = (RigidbodyConstraints2D.FreezeRotation | RigidbodyConstraints2D.FreezePosition);
         }
+        else
+        {
+            // Once the tutorial is played, the freeze its first tap left is lifted.
+            rb.constraints = RigidbodyConstraints2D.None;
+        }
 
         inIdleState = false;
         canScore = true;

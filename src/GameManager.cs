@@ -385,6 +385,7 @@ public class GameManager : MonoBehaviour
             if (_score / CoinMultiplier > BestScore)
             {
                 BestScore = _score / CoinMultiplier;
+                MainEndlessLevel.BestScore = BestScore;
             }
             UIManager.Instance.ChangePage(6);
         });

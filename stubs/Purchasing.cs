@@ -50,14 +50,14 @@ namespace UnityEngine.Purchasing
             onPurchaseFailed.Invoke(new Product(productId), PurchaseFailureReason.PaymentDeclined);
         }
 
-        // For tests only: the only ways to get a paid answer.
-        public void CompletePurchase()
+        // For tests only (internal, seen by the test assembly alone): the only ways to get a paid answer.
+        internal void CompletePurchase()
         {
             Console.Out.WriteLine("[iap] purchase " + productId + " -> paid");
             onPurchaseComplete.Invoke(new Product(productId));
         }
 
-        public static void Restore(string productId)
+        internal static void Restore(string productId)
         {
             Console.Out.WriteLine("[iap] restore " + productId);
             OnRestoreItem?.Invoke(productId);

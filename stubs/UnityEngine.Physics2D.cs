@@ -6,7 +6,7 @@ using System.Linq;
 namespace UnityEngine
 {
     [Flags]
-    public enum RigidbodyConstraints2D { FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4 }
+    public enum RigidbodyConstraints2D { None = 0, FreezePositionX = 1, FreezePositionY = 2, FreezePosition = 3, FreezeRotation = 4 }
     public enum ForceMode2D { Impulse = 1 }
 
     /// <summary>A moving body; the physics step moves its transform by its velocity.</summary>

@@ -119,6 +119,7 @@ public class LabelTests : GameTest
         Click("GODoubleGiftLabel.OnButton");
         Assert.Equal(250, Game.TotalCoins);
         Assert.Equal("2x125", Field<Text>(Label<GOEarnedLabel>("GiftPage"), "uiScore").text);
+        Assert.True(Label<GOEarnedLabel>("GiftPage").gameObject.activeInHierarchy);
         Assert.False(Shown(doubleGift));
 
         // The next gift gives GiftCoins.

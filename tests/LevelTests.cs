@@ -39,6 +39,8 @@ public class LevelTests : GameTest
         Assert.True(Button("level2").locked);
         Assert.True(Field<GameObject>(Button("level2"), "uiUnlockableImage").activeSelf);
         Assert.False(Field<GameObject>(Button("level3"), "uiUnlockableImage").activeSelf);
+        Assert.True(Field<GameObject>(Button("level3"), "uiLockImage").activeInHierarchy);
+        Assert.False(Field<GameObject>(Button("level1"), "uiLockImage").activeInHierarchy);
         Assert.Equal("0%", Field<UnityEngine.UI.Text>(Find<LevelSelectorPage>(), "percentageText").text);
 
         PlayLevel("LevelSelectorStandard@level1");
@@ -51,6 +53,7 @@ public class LevelTests : GameTest
 
         Click("WinPage.OnRefreshButton");
         Assert.Equal(2, Page);
+        Assert.False(Field<GameObject>(Button("level2"), "uiUnlockableImage").activeInHierarchy);
         Assert.Equal("9%", Field<UnityEngine.UI.Text>(Find<LevelSelectorPage>(), "percentageText").text);
 
         Relaunch();

@@ -34,6 +34,13 @@ public class MainGameTests : GameTest
         Assert.True(Printed("[leaderboard] main 3"));
         Assert.True(Printed("[ads] interstitial"));
 
+        // A restart in the same session that stays below the new best shows no new best.
+        Click("GameOverPage.OnRestartButton");
+        Host.Tap();
+        Assert.Equal(1, PlayPasses(1));
+        Assert.Equal(2, Game.ActualScore);
+        Assert.False(Field<bool>(Find<InGamePage>(), "didShowNewBest"));
+
         Relaunch();
         Assert.Equal(3, Save.MaxScore);
         Assert.Equal(3, Save.TotalCoins);

@@ -114,6 +114,9 @@ public class MenuTests : GameTest
         Click("TutorialPage.OnContinue");
         Assert.Equal(1, Page);
         Assert.Same(Game.MainEndlessLevel, Game.currentLevel);
+        // Played once, the tutorial no longer holds the ball to the vertical.
+        Host.Tap();
+        Assert.NotEqual(0, Game.playerManager.currentPlayer.rb.velocity.x);
     }
 
     [Fact]
