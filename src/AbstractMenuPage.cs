@@ -49,6 +49,7 @@ public abstract class AbstractMenuPage : MonoBehaviour
     {
         if (panelAnimation != null && animationsName.Count > 1)
         {
+            StopCoroutine("playIdleCoroutine");
             panelAnimation.Stop();
             panelAnimation.Play(animationsName[1]);
             inAnimation = true;

@@ -83,13 +83,14 @@ public class ContinueCheckPopup : MenuPopup {
     }
 
     /// <summary>
-    /// Stops the countdown first so the timer cannot cancel while a video plays.
+    /// Stops the countdown when a video is shown, so the timer cannot cancel while it plays; with no
+    /// video the countdown goes on.
     /// </summary>
     public void OnOkButton()
     {
-        timerStarted = false;
         if (GameManager.Instance.adsManager.IsRewardVideoAvailable)
         {
+            timerStarted = false;
             GameManager.Instance.adsManager.ShowRewardBasedVideo(OnVideoClosed);
         }
 

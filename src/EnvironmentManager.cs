@@ -256,7 +256,7 @@ public class EnvironmentManager : MonoBehaviour {
                 // Negative offset from the running index picks sprites for the lower end; Abs in
                 // the lookup keeps negative indexes valid.
                 BackgroundTiles[i].Init(GetNextBackgroundSprite(currentBackgroundIndex - BackgroundTiles.Length), -2);
-                currentBackgroundIndex++;
+                currentBackgroundIndex--;
             }
             else if (BackgroundTiles[i].transform.position.y - cameraPosition.position.y < -DistanceBound)
             {//if the first and the last tile didnt change their position, we need to set them both to the start position

@@ -41,9 +41,9 @@ public class GOWinAPrizeLabel : GameOverLabel
 
     private void OnwinAPrize()
     {
-        // After a spin, the label hides itself only when the player can no longer afford another
-        // one.
-        if (GameManager.Instance.TotalCoins < GameManager.Instance.CoinsToBuyCharacter)
+        // After a spin, the label hides itself when another one can't be afforded or nothing is
+        // left to win.
+        if (!IsAvailable())
         {
             gameObject.SetActive(false);
         }

@@ -210,8 +210,8 @@ public class GameManager : MonoBehaviour
             Debug.Log("FB Logged in: " + FB.IsInitialized);
         });
 
-        // A second GameManager destroys itself but still runs the rest of Awake, including loading
-        // data and adding event handlers.
+        // A second GameManager destroys itself and skips the rest of Awake: no data load, no event
+        // handlers.
         if (instance == null)
         {
             instance = this;
@@ -219,6 +219,7 @@ public class GameManager : MonoBehaviour
         else
         {
             Destroy(gameObject);
+            return;
         }
 
         // skinManager is never assigned in this class, so UserData receives null for skins.

@@ -49,9 +49,8 @@ public class InformationPopup : MenuPopup
 
         // Disabled until ChangeText or ClosePopup re-enables it.
         onBtn.interactable = false;
-        // The loop checks waitAnimStarted, so clearing that flag ends it within a second even if
-        // the name-based stop has no effect.
-        StartCoroutine(WaitAnim());
+        // Started by name, so the name-based stops in ChangeText and ClosePopup end it.
+        StartCoroutine("WaitAnim");
     }
 
     IEnumerator WaitAnim()

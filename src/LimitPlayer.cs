@@ -238,6 +238,10 @@ public class LimitPlayer : BasePlayer
         // Tries add up rather than reset: 2 left plus a perfect pass with swishTries 6 gives 8.
         currentTries += newTries;
         EventManager.Instance.SendTimePlayerTime(currentTries);
+
+        // With tries again, a pending automatic death is cancelled.
+        isTimerActivated = false;
+        StopCoroutine("DieCounterCoroutine");
     }
 
     void StartDieCounter()

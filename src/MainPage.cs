@@ -179,7 +179,7 @@ public class MainPage : AbstractMenuPage
             levelSelectorAnim.Play();
             StartCoroutine(DisplayLevelSelectorAnim());
         }
-        else if (levelSelectorAnim.isPlaying)
+        else if (!_value && levelSelectorAnim.isPlaying)
         {
             levelSelectorAnim.Stop();
             levelSelectorModeAnim.Stop();

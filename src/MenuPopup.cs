@@ -32,6 +32,8 @@ public class MenuPopup : MonoBehaviour {
 
     public void Open()
     {
+        // A close still waiting for its clip must not hide the popup just opened.
+        StopCoroutine("CloseAnimEnumerator");
         background.SetActive(true);
         if (anim != null)
         {
@@ -49,7 +51,7 @@ public class MenuPopup : MonoBehaviour {
         if (anim != null)
         {
             anim.CrossFade("CloseAnim");
-            StartCoroutine(CloseAnimEnumerator());
+            StartCoroutine("CloseAnimEnumerator");
         }
         else
         {
@@ -92,7 +94,7 @@ public class MenuPopup : MonoBehaviour {
         if (anim != null)
         {
             anim.CrossFade("CloseAnim");
-            StartCoroutine(CloseAnimEnumerator());
+            StartCoroutine("CloseAnimEnumerator");
         }
         else
         {

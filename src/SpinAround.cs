@@ -40,8 +40,8 @@ public class SpinAround : BasePlayer
     {
         if (isHolding)
         {
-            // Holding turns clockwise at releaseSpinSpeed; not holding turns anticlockwise at
-            // holdSpinSpeed.
+            // Holding turns clockwise at holdSpinSpeed; not holding turns anticlockwise at
+            // releaseSpinSpeed.
             ClockRotate();
         }
         else
@@ -70,12 +70,12 @@ public class SpinAround : BasePlayer
     {
         // MoveRotation in FixedUpdate steps by degrees per physics tick: speed 180 with 0.02 s
         // step is 3.6 degrees per tick.
-        rb.MoveRotation(rb.rotation - releaseSpinSpeed * Time.fixedDeltaTime);
+        rb.MoveRotation(rb.rotation - holdSpinSpeed * Time.fixedDeltaTime);
     }
 
     private void AntiClockRotate()
     {
-        rb.MoveRotation(rb.rotation + holdSpinSpeed * Time.fixedDeltaTime);
+        rb.MoveRotation(rb.rotation + releaseSpinSpeed * Time.fixedDeltaTime);
     }
 
     private void CheckInputPC()

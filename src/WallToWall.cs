@@ -53,7 +53,7 @@ public class WallToWall : BasePlayer
         {
             if (rb.constraints == (RigidbodyConstraints2D.FreezeRotation | RigidbodyConstraints2D.FreezePosition))
             {
-                rb.constraints = RigidbodyConstraints2D.FreezePositionX;
+                rb.constraints = RigidbodyConstraints2D.None;
             }
 
             rb.velocity = Vector2.zero;

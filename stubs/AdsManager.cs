@@ -1,4 +1,4 @@
-// Stand-in for the ad network wrapper (AdsManager): no ads, prints what would be shown; videos report watched.
+// Stand-in for the ad network wrapper (AdsManager): no ads, prints what would be shown; videos are available and report watched.
 using System;
 using System.Collections;
 
@@ -6,11 +6,13 @@ public class AdsManager : UnityEngine.MonoBehaviour
 {
     // Set by a test to make every reward video report failure.
     public bool failVideos;
+    // Set by a test to have no reward video to show.
+    public bool noVideos;
 
     private bool bannerShown;
 
     public bool IsInterstitialAvailable { get { return true; } }
-    public bool IsRewardVideoAvailable { get { return true; } }
+    public bool IsRewardVideoAvailable { get { return !noVideos; } }
 
     public void ShowBanner()
     {

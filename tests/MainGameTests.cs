@@ -95,6 +95,9 @@ public class MainGameTests : GameTest
         WaitForDeath();
         Host.Wait(1.1f);
         Assert.True(UIManager.Instance.IsContinuePopupAvtive);
+        // With no video to show, continue leaves the countdown running.
+        Game.adsManager.noVideos = true;
+        Click("ContinueCheckPopup.OnOkButton");
         Host.Wait(4.1f);
         Assert.False(UIManager.Instance.IsContinuePopupAvtive);
         Assert.Equal(6, Page);

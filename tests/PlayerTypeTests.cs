@@ -54,13 +54,16 @@ public class PlayerTypeTests : GameTest
         player = Game.playerManager.currentPlayer;
         Assert.IsType<SpinAround>(player);
         Assert.False(PlayerManager.isPlayerDead);
+        // It turns anticlockwise at releaseSpinSpeed (180), and clockwise at holdSpinSpeed (90)
+        // while held.
         float rotation = player.rb.rotation;
         Host.Wait(0.2f);
-        Assert.True(player.rb.rotation > rotation);
+        Assert.InRange(player.rb.rotation - rotation, 32, 40);
+        rotation = player.rb.rotation;
         Input.SetTouch(TouchPhase.Began);
         Host.Wait(0.2f);
         Input.ClearTouch();
-        Assert.True(player.rb.rotation < rotation + 0.5f);
+        Assert.InRange(rotation - player.rb.rotation, 9, 19);
         // It climbs by itself through the turned-over baskets.
         for (int frame = 0; frame < 600 && Page == 1; frame++)
         {
@@ -151,6 +154,15 @@ public class PlayerTypeTests : GameTest
     public void LimitPlayerDiesWhenTheAutomaticDeathTimeRunsOut()
     {
         LimitPlayer player = (LimitPlayer)StartMode(PlayerType.LimitPlayer);
+        player.automaticDeathTime = 2f;
+        // A pass made after the last try gives tries again and calls the countdown off.
+        player.currentTries = 1;
+        Host.Tap();
+        Host.Tap();
+        Assert.Equal(1, PlayPasses(1));
+        Host.Tap();
+        Assert.Equal(3, PlayPasses(3));
+
         player.automaticDeathTime = 0.2f;
         player.currentTries = 0;
         Host.Tap();
@@ -187,7 +199,12 @@ public class PlayerTypeTests : GameTest
     [Fact]
     public void WallToWallTurnsAtTheWalls()
     {
-        WallToWall player = (WallToWall)StartMode(PlayerType.WallToWall);
+        // Played before the tutorial, its first tap frees the ball all the same.
+        LaunchToMainMenu();
+        Save.PlayedTutorial = false;
+        Click("MainPage.OnModLevelPlage");
+        Click("ModData@ModeWallToWall.OnPlayEndlessMode");
+        WallToWall player = (WallToWall)Game.playerManager.currentPlayer;
         Assert.True(player.rb.velocity.x > 0);
         Transform arrow = Field<GameObject>(InGame, "wallToWallArrow").transform;
         float angle = arrow.eulerAngles.z;
