@@ -17,6 +17,6 @@ public class GOTryLevelsWinLabel : GameOverLabel {
     public override void OnButton () {
         GameManager.Instance.audioManager.PlayButtonSound ();
         base.OnButton ();
-        UIManager.Instance.ChangePage (2);
+        UIManager.Instance.ChangePage ((int)UIManager.Pages.LevelSelector);
     }
 }

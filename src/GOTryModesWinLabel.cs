@@ -49,7 +49,7 @@ public class GOTryModesWinLabel : GameOverLabel {
         if (nrOfTaps >= TapsToHide) {
             shouldDisplay = false;
         }
-        UIManager.Instance.ChangePage (3);
+        UIManager.Instance.ChangePage ((int)UIManager.Pages.GameMode);
     }
 
     public override void Reset () {

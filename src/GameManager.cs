@@ -388,7 +388,7 @@ public class GameManager : MonoBehaviour
                 BestScore = _score / CoinMultiplier;
                 MainEndlessLevel.BestScore = BestScore;
             }
-            UIManager.Instance.ChangePage(6);
+            UIManager.Instance.ChangePage(MenuPages.GAME_OVER);
         });
 
         UIManager.Instance.ChangePage(15);

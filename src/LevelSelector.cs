@@ -89,7 +89,7 @@ public class LevelSelectorBase : MonoBehaviour {
     }
 
 	public virtual void OnLevelLose (int _score) {        
-		UIManager.Instance.ChangePage (6);
+		UIManager.Instance.ChangePage (MenuPages.GAME_OVER);
 	}
 
 	public virtual void OnLockButton () {
@@ -147,7 +147,7 @@ public class LevelSelectorExtreme : LevelSelectorBase {
 		LevelInfo info = new LevelInfo (world, playerType, PlayerVisual, level, false, true, false, id, continueThreshold, 0, topToBottom, new LevelInfo.OnLevelAction (OnLevelFinish), new LevelInfo.OnEndLevelAction (OnLevelLose), new LevelInfo.OnLevelAction (OnContinue), new LevelInfo.OnLevelAction (OnUnlockAction));
         EventManager.Instance.SendOnStartGameEvent(info, false);
 
-		UIManager.Instance.ChangePage(1);
+		UIManager.Instance.ChangePage(MenuPages.MAIN_GAME);
         GameManager.Instance.playerManager.currentPlayer.OnTap();
     }
 
@@ -181,7 +181,7 @@ public class LevelSelectorExtreme : LevelSelectorBase {
         }
         else
         {
-            UIManager.Instance.ChangePage(2);
+            UIManager.Instance.ChangePage((int)ePageID.LevelSelector);
         }
     }
 
@@ -198,7 +198,7 @@ public class LevelSelectorExtreme : LevelSelectorBase {
 
 	public override void OnUnlockAction () {
 		base.OnUnlockAction ();
-        UIManager.Instance.ChangePage(2);
+        UIManager.Instance.ChangePage((int)ePageID.LevelSelector);
     }
 }
 
@@ -245,7 +245,7 @@ public class LevelSelectorMode : LevelSelectorBase {
 		LevelInfo info = new LevelInfo (world, playerType, PlayerVisual, level, false, false, true, id, continueThreshold, 0, topToBottom, new LevelInfo.OnLevelAction (OnLevelFinish), new LevelInfo.OnEndLevelAction (OnLevelLose), new LevelInfo.OnLevelAction (OnContinue), new LevelInfo.OnLevelAction (OnUnlockAction));
         EventManager.Instance.SendOnStartGameEvent(info, false);
 
-        UIManager.Instance.ChangePage (1);
+        UIManager.Instance.ChangePage (MenuPages.MAIN_GAME);
 
         GameManager.Instance.playerManager.currentPlayer.OnTap();
     }
@@ -315,7 +315,7 @@ public class LevelSelectorStandard : LevelSelectorBase {
         LevelInfo info = new LevelInfo (world, playerType, PlayerVisual, level, false, false, false, id, continueThreshold, 0, topToBottom, new LevelInfo.OnLevelAction (OnLevelFinish), new LevelInfo.OnEndLevelAction (OnLevelLose), new LevelInfo.OnLevelAction (OnContinue), new LevelInfo.OnLevelAction (OnUnlockAction));
         EventManager.Instance.SendOnStartGameEvent(info, false);
 
-        UIManager.Instance.ChangePage (1);
+        UIManager.Instance.ChangePage (MenuPages.MAIN_GAME);
 
         GameManager.Instance.playerManager.currentPlayer.OnTap();
     }
@@ -341,7 +341,7 @@ public class LevelSelectorStandard : LevelSelectorBase {
         }
         else
         {
-            UIManager.Instance.ChangePage(2);
+            UIManager.Instance.ChangePage((int)ePageID.LevelSelector);
         }
     }
 
@@ -364,6 +364,6 @@ public class LevelSelectorStandard : LevelSelectorBase {
 	public override void OnUnlockAction () {
 		base.OnUnlockAction ();
 
-        UIManager.Instance.ChangePage(2);
+        UIManager.Instance.ChangePage((int)ePageID.LevelSelector);
     }
 }

@@ -160,7 +160,7 @@ public class ModData : MonoBehaviour {
 		GameManager.Instance.audioManager.PlayButtonSound ();
 		LevelInfo info = new LevelInfo (world, playerType, playerVisual, endlessLevel, true, false, true, 0, 0 , GameManager.Instance.userData.GetModeEndless (playerType, world),  topToBottom, null, new LevelInfo.OnEndLevelAction (OnLoseEndless), null, null);
         EventManager.Instance.SendOnStartGameEvent(info, false);
-        UIManager.Instance.ChangePage (1);
+        UIManager.Instance.ChangePage (MenuPages.MAIN_GAME);
 
 
         GameManager.Instance.playerManager.currentPlayer.OnTap();
@@ -178,7 +178,7 @@ public class ModData : MonoBehaviour {
 			GameManager.Instance.userData.SetModCurrentStars (playerType, world, StarsNb(newscore));
             OnPlayerDeath();
         }
-		UIManager.Instance.ChangePage (6);
+		UIManager.Instance.ChangePage (MenuPages.GAME_OVER);
 	}
 
 	/// <summary>
