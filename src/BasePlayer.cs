@@ -33,7 +33,7 @@ public abstract class BasePlayer : MonoBehaviour
 		visual = _visual;
 		// Passing false keeps local values rather than the world pose; the next line then centres
 		// the visual on the player.
-		visual.transform.SetParent(base.transform, false);
+		visual.transform.SetParent(transform, false);
 		visual.transform.localPosition = Vector2.zero;
 	}
 

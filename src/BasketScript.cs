@@ -82,7 +82,7 @@ public class BasketScript : MonoBehaviour
         else
             EventManager.Instance.SendOnRimExplode(transform.position, GameManager.Instance.playerManager.playerSkins[GameManager.Instance.playerManager.currentSkin].rimExplosionTexture);
         // The hoop deactivates itself last, after all events have been sent.
-        gameObject.transform.gameObject.SetActive(false);
+        gameObject.SetActive(false);
     }
 #region Variables
     /// <summary>

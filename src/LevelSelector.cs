@@ -129,9 +129,9 @@ public class LevelSelectorBase : MonoBehaviour {
     private IEnumerator StartAnimation()
     {
         
-        ( anim).enabled = false;
+        anim.enabled = false;
         yield return new WaitForEndOfFrame ();
-        (anim).enabled = true;
+        anim.enabled = true;
         yield return new WaitForEndOfFrame();
         Debug.Log("Play");
         anim.Play ("UnlockedLevelAnimation");

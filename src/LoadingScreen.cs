@@ -27,7 +27,7 @@ public class LoadingScreen : AbstractMenuPage
         TimeToWait = GameManager.Instance.userData.TotalLogin == 1 ? timeToWaitFirstTimeForAbove : timeToWaitForAbove;
 
         start = true;
-        timer = (TimeToWait) + Time.time;
+        timer = TimeToWait + Time.time;
     }
 
     void Update()

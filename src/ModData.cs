@@ -101,7 +101,7 @@ public class ModData : MonoBehaviour {
             modeFinished.SetActive (_levelinfo.finishedLevels.Count == levels.Length);
 			// With 4 of 10 levels finished, the bar fills to 0.4. An empty levels array gives NaN
 			// here.
-			progressBar.fillAmount = (float)_levelinfo.finishedLevels.Count / (float)levels.Length;
+			progressBar.fillAmount = (float)_levelinfo.finishedLevels.Count / levels.Length;
             topToBottom = _levelinfo.topToBottom;
 			// Star counts outside 1 to 3 fall to the zero-star display.
 			switch (_levelinfo.currentStars) {

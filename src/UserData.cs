@@ -326,7 +326,7 @@ public class UserData
 
 	public LevelInformation GetModInfo(PlayerType _type, World _world)
 	{
-		string gameModeName = GetLevelName (_type, _world);;
+		string gameModeName = GetLevelName (_type, _world);
 		Debug.Log ("Game Mode Name: " + gameModeName);
 
 		if(ModsLevels.ContainsKey(gameModeName)){
@@ -382,8 +382,7 @@ public class UserData
 	/// data is looked up by this exact text, so renaming an enum member orphans its saved entry.
 	/// </summary>
 	string GetLevelName(PlayerType _type, World _world){
-		string gameModeName = _type.ToString() + "_" + _world.ToString();
-		return gameModeName;
+		return _type.ToString() + "_" + _world.ToString();
 	}
 
 	public void SetModUnlockedLevel(PlayerType _playerType, World _world, int _level)
