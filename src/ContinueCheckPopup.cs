@@ -16,7 +16,7 @@ public class ContinueCheckPopup : MenuPopup {
     [SerializeField] Button okButton;
 
     OnOk onOkContinue;
-    OnCancel onChanceContinue;
+    OnCancel onCancelContinue;
     OnOk onTap;
     float endTime;
 
@@ -38,7 +38,7 @@ public class ContinueCheckPopup : MenuPopup {
     public void OpenPopup(OnOk _onOk, OnCancel _onCancel, OnOk _onTap)
     {
         onOkContinue = _onOk;
-        onChanceContinue = _onCancel;
+        onCancelContinue = _onCancel;
         onTap = _onTap;
         // The deadline is absolute game time, so the bar fills from 1 down to 0 over timerSeconds.
         endTime = Time.time + timerSeconds;
@@ -68,8 +68,8 @@ public class ContinueCheckPopup : MenuPopup {
 
     public void CancelPopup()
     {
-        if (onChanceContinue != null)
-            onChanceContinue();
+        if (onCancelContinue != null)
+            onCancelContinue();
         ClosePopup();
     }
 

@@ -545,9 +545,9 @@ public class UserData
 		// The int is read, the key deleted, and the setter writes the enum name under
 		// "UserDefaultPlayer".
 		if (string.IsNullOrEmpty (currentPlayerType)) {
-			int _led =  PlayerPrefs.GetInt("CurrentPlayerType");
+			int _oldType =  PlayerPrefs.GetInt("CurrentPlayerType");
 			PlayerPrefs.DeleteKey("CurrentPlayerType");
-			CurrentPlayerType = (PlayerType) _led;
+			CurrentPlayerType = (PlayerType) _oldType;
 		}
 
 		string completedLevels = PlayerPrefs.GetString("CompletedLevels");
@@ -643,11 +643,11 @@ public class UserData
 
 		//Modes
 		string eventName = "about5.MainEndlessName";
-		Dictionary<string, object> _ParametersM = new Dictionary<string, object> ();
+		Dictionary<string, object> _parameters = new Dictionary<string, object> ();
 		// MainEndless is still its initial empty value here, since nothing earlier in this method
 		// sets it.
-		_ParametersM.Add ("PrincipalEndless", MainEndless);
-		Analytics.CustomEvent (eventName, _ParametersM);
+		_parameters.Add ("PrincipalEndless", MainEndless);
+		Analytics.CustomEvent (eventName, _parameters);
 
 		InitModLevels ();
 
